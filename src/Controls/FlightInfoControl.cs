@@ -10,7 +10,6 @@ using Miscellaneous = PEXShared.Miscellaneous;
 
 namespace Travel.Controls
 {
-	public delegate void FlightStatusRequested(object sender, object flight);
 	
 	/// <summary>
 	/// Panel for one flight at a time, one leg per page. Arrows painted in the header and the

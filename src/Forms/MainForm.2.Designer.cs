@@ -9,18 +9,12 @@ using PEXShared.Controls.DataEntry;
 using SharedControls = PEXShared.Controls;
 using SharedInterfaces = PEXShared.Interfaces;
 using PEXShared.Miscellaneous;
-using PEXShared.Calendar;
 using PEXShared.Forms;
-using Search = PEXShared.Search;
 using SharedStore = PEXShared.Data;
-using Support = PEXShared.Support;
 
 
 using Travel.Data;
-using Travel.Handler;
-using Travel.Support;
 using Travel.Controls;
-using CollectionEntry = PEXShared.Data.CollectionEntry;
 
 namespace Travel.Forms
 {

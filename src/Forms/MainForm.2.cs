@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-using FENBENIXShared.Forms;
+using PEXShared.Forms;
 
 namespace Travel.Forms
 {

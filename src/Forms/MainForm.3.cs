@@ -15,7 +15,6 @@ using PEXShared.Handler_Support;
 using PEXShared.Interfaces;
 using PEXShared.Miscellaneous;
 using PEXShared.Server;
-using PEXShared.Server.LiveAssist;
 using PEXShared.Server.Supercall;
 using Travel.Controls;
 using Travel.Data;
@@ -95,6 +94,7 @@ namespace Travel.Forms
 			HideAll();
 			StoryViewer.Dock = DockStyle.Fill;
 			this.Controls.Add(StoryViewer);
+			StoryViewer.ViewImageRequest += new ViewImageRequest(this.StoryViewer_ViewImageRequest);
 			StoryList.Dock = DockStyle.Fill;
 			this.Controls.Add(StoryList);
 			rlEntry.Dock = DockStyle.Fill;

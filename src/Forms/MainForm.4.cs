@@ -702,17 +702,5 @@ namespace Travel.Forms
                 }
             }
         }
-
-        /// <summary>
-        /// This is a write-only setter, and every assignment rebuilds the whole view through
-        /// SetViewType. Read the current view from ViewType.
-        /// </summary>
-        public ViewTypes vType
-        {
-            set
-            {
-                this.SetViewType(value);
-            }
-        }
     }
 }

@@ -4,21 +4,15 @@ using System.Text;
 using System.Windows.Forms;
 
 using Microsoft.Win32;
-using Microsoft.WindowsCE.Forms;
 
 using PEXShared.Controls;
 using PEXShared.Controls.DataEntry;
 using PEXShared.Data;
-using PEXShared.Data.ChannelManagement;
 using PEXShared.Forms;
 using PEXShared.Interfaces;
-using PEXShared.Land;
-using PEXShared.Markup;
 using PEXShared.Miscellaneous;
 using PEXShared.Server;
-using PEXShared.Server.Features;
 using PEXShared.Server.Supercall;
-using PEXShared.Sound;
 using Travel.Data;
 using Travel.Handler_Support;
 using Travel.Server;

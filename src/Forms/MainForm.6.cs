@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using PEXShared.Forms;
 using PEXShared.Interfaces;
 using PEXShared.Controls;
-using PEXShared.Controls.Renderers;
 using PEXShared.Data;
 using PEXShared.Handler_Support;
 using PEXShared.Miscellaneous;
@@ -33,19 +32,6 @@ namespace Travel.Forms
 		private delegate void Task();
         protected static Logger logger = LogManager.getLogManager().getLogger("Travel");
 
-		/// <summary>
-		/// Write-only. Each assignment hides every view first and then shows the new one, so
-		/// setting the same value again still rebuilds the screen.
-		/// </summary>
-		public ViewTypes vType 
-		{
-			set 
-			{
-				HideAll();
-				ViewType = value;
-				SetViewType(ViewType);
-			}
-		}
    
         /// <summary>
         /// Rebuilds the command bar for the open story. Summary decides whether Full is offered,

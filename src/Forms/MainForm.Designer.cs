@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace Travel.Forms
 {
-	public partial class MainForm : FENBENIXShared.Forms.BaseForm
+	public partial class MainForm : PEXShared.Forms.BaseForm
 	{
 		#region Windows Form Designer generated code
 		/// <summary>

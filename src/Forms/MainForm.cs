@@ -8,10 +8,7 @@ using PEXShared.Forms;
 using PEXShared.Handler_Support;
 using Button=System.Windows.Forms.Button;
 
-using Travel.Code;
 using Travel.Controls;
-using Travel.Forms.Support;
-using Travel.Resource;
 
 namespace Travel.Forms {
     public partial class MainForm : BaseForm {

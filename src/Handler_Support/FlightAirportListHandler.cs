@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using FENBENIXShared.Data;
-using FENBENIXShared.Handler_Support;
-using FENBENIXShared.Miscellaneous;
+using PEXShared.Data;
+using PEXShared.Handler_Support;
+using PEXShared.Miscellaneous;
 
 namespace Travel.Handler_Support {
    class FlightAirportListHandler : BaseListHandler {

@@ -1,0 +1,9 @@
+namespace PEXShared.Interfaces
+{
+	/// <summary>
+	/// An item the vertical ticker can show: its text is what ToString returns.
+	/// </summary>
+	public interface ISupportGetTickerText
+	{
+	}
+}
