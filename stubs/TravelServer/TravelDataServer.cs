@@ -170,7 +170,7 @@ namespace TravelServer
 						{
 							foreach (string s in l)
 								a.T(s);
-							a.Image(new byte[0]);
+							a.Image(Blank(200, 48, Color.FromArgb(200, 30, 40), ImageFormat.Png, 2));
 						}
 						a.T(this.news[0][3]);
 						break;
@@ -264,12 +264,19 @@ namespace TravelServer
 			return d == DateTime.MinValue ? "" : d.ToString("ddd, MMM d", EnUs) + "|" + d.ToString("h:mm tt", EnUs);
 		}
 
-		private static byte[] Blank(int w, int h, Color c, ImageFormat format)
+		/// <summary>
+		/// A blank image of colour c inside a white frame margin pixels wide.
+		/// </summary>
+		private static byte[] Blank(int w, int h, Color c, ImageFormat format, int margin = 0)
 		{
 			using (Bitmap b = new Bitmap(w, h))
 			{
 				using (Graphics g = Graphics.FromImage(b))
-					g.Clear(c);
+				using (Brush fill = new SolidBrush(c))
+				{
+					g.Clear(Color.White);
+					g.FillRectangle(fill, margin, margin, w - 2 * margin, h - 2 * margin);
+				}
 				using (MemoryStream ms = new MemoryStream())
 				{
 					b.Save(ms, format);
