@@ -8,7 +8,7 @@ namespace PEXShared.Data
 	{
 		public string Name = string.Empty;
 		public string Symbol = string.Empty;
-		// units of this currency per US dollar
+		// US dollars one unit of this currency is worth
 		public float Rate;
 		// 1 = most common, 2 = the rest
 		public int Priority;

@@ -8,7 +8,9 @@ namespace PEXShared.Server.Supercall
 	/// <summary>
 	/// Refreshes the currency list and rates. Code "curr". Section:
 	/// currencyCount, then per currency: Symbol, Name, Rate (float, units per 1 USD),
-	/// Priority (1 most common, 2 the rest). The list replaces TravelSettings.Currencies.
+	/// Priority (1 most common, 2 the rest). The list replaces TravelSettings.Currencies; each
+	/// CurrencyItem.Rate keeps the dollars one unit is worth (1 / the answer's rate), which the
+	/// converter divides from-rate by to-rate with.
 	/// </summary>
 	public class SupercallCurencyConversion : SupercallItem
 	{
@@ -31,7 +33,7 @@ namespace PEXShared.Server.Supercall
 				CurrencyItem c = new CurrencyItem();
 				c.Symbol = server.NextToken();
 				c.Name = server.NextToken();
-				c.Rate = server.NextFloat();
+				c.Rate = 1 / server.NextFloat();
 				c.Priority = server.NextInteger();
 				list.Add(c);
 			}
