@@ -223,6 +223,7 @@ namespace Travel.Forms
             if (proxy.dataStream != null)
             {
                 proxy.ProcessResponse();
+                EntryHandler.UpdateAvailableItems();
                 UpdateAdBanner(true);
             }
 		}
