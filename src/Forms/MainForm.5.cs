@@ -384,7 +384,7 @@ namespace Travel.Forms
 
 		private void rlLinks_ListItemSelected(object sender, PEXShared.Controls.RenderedListEventArgs e)
 		{
-			this.SubLinksHandler.Catagory = e.Item as TravelLinkCatagoryItem;
+			this.SubLinksHandler.Catagory = this.LinksHandler.GetSelectedItem() as TravelLinkCatagoryItem;
 			this.vType = ViewTypes.TravelLinksList;
 		}
 
