@@ -696,9 +696,10 @@ namespace Travel.Forms
 
 				case ViewTypes.LiveAssist:
 				case ViewTypes.LiveAssistInfo:
-					// Only the first LiveTravel entry is used, and only phone number or supercall
-					// actions dial its ActionInfo.
-					if(settings.LiveTravel[0].Action == CallNowItem.ActionType.PhoneNumber
+					// Only the first LiveTravel entry is used, and only information, phone number or
+					// supercall actions dial its ActionInfo.
+					if(settings.LiveTravel[0].Action == CallNowItem.ActionType.Information
+						|| settings.LiveTravel[0].Action == CallNowItem.ActionType.PhoneNumber
 						|| settings.LiveTravel[0].Action == CallNowItem.ActionType.SupercallAction)
 					{
 						Utility.Dial(settings.LiveTravel[0].ActionInfo);
