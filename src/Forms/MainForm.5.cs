@@ -384,7 +384,7 @@ namespace Travel.Forms
 
 		private void rlLinks_ListItemSelected(object sender, PEXShared.Controls.RenderedListEventArgs e)
 		{
-			this.SubLinksHandler.Catagory = e.Item as TravelLinkCatagoryItem;
+			this.SubLinksHandler.Catagory = this.LinksHandler.GetSelectedItem() as TravelLinkCatagoryItem;
 			this.vType = ViewTypes.TravelLinksList;
 		}
 
@@ -696,9 +696,10 @@ namespace Travel.Forms
 
 				case ViewTypes.LiveAssist:
 				case ViewTypes.LiveAssistInfo:
-					// Only the first LiveTravel entry is used, and only phone number or supercall
-					// actions dial its ActionInfo.
-					if(settings.LiveTravel[0].Action == CallNowItem.ActionType.PhoneNumber
+					// Only the first LiveTravel entry is used, and only information, phone number or
+					// supercall actions dial its ActionInfo.
+					if(settings.LiveTravel[0].Action == CallNowItem.ActionType.Information
+						|| settings.LiveTravel[0].Action == CallNowItem.ActionType.PhoneNumber
 						|| settings.LiveTravel[0].Action == CallNowItem.ActionType.SupercallAction)
 					{
 						Utility.Dial(settings.LiveTravel[0].ActionInfo);
