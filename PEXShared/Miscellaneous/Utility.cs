@@ -198,7 +198,8 @@ namespace PEXShared.Miscellaneous
 		}
 
 		/// <summary>
-		/// The 50 US states and the District of Columbia, by name.
+		/// An empty entry (no state chosen: a state field's value 0), then the 50 US states and the
+		/// District of Columbia, by name.
 		/// </summary>
 		public static List<StateIdentifier> States
 		{
@@ -207,6 +208,7 @@ namespace PEXShared.Miscellaneous
 				if (states == null)
 				{
 					List<StateIdentifier> list = new List<StateIdentifier>();
+					list.Add(new StateIdentifier());
 					foreach (string entry in StateList.Split(','))
 					{
 						StateIdentifier si = new StateIdentifier();
