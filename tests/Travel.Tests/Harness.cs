@@ -86,6 +86,8 @@ namespace Travel.Tests
 			}
 			Configuration.DataPath = NewDataPath();
 			ExpressSettings.ServerURL = withServer ? server.Url : "http://127.0.0.1:9";
+			// Kept in the settings file, as a user's is, so a restart finds it.
+			ExpressSettings.Save();
 			Device.DeviceLog.Lines.Clear();
 			Device.Store.SetPaid("FLIGHT", false);
 			Utility.CommonService = this.Shell;
