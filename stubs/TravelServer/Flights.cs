@@ -79,8 +79,9 @@ namespace TravelServer
 				{
 					a.T("start");
 					a.T("ambig");
-					Airports(from, a);
-					Airports(to, a);
+					// a side with one airport is settled: its list is empty
+					Airports(from.Count > 1 ? from : new List<Airport>(), a);
+					Airports(to.Count > 1 ? to : new List<Airport>(), a);
 					return;
 				}
 				foreach (string[] f in this.flights)
