@@ -29,6 +29,8 @@ namespace PEXShared.Controls
 		{
 			this.SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.ResizeRedraw, true);
 			this.BackColor = Color.White;
+			// Hidden until the form has messages for it and shows it.
+			this.Visible = false;
 			this.timer.Interval = 4000;
 			this.timer.Tick += new EventHandler(this.timer_Tick);
 		}
