@@ -383,6 +383,7 @@ namespace Travel.Forms
 					}
 					break;
 				default:
+					if (this.ProxyControl != null) { e.Cancel = true; break; }
 					ViewTypes prevType = this.CallStack.Pop();
 					if(prevType != ViewTypes.PageOne)
 					{
