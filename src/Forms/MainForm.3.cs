@@ -216,14 +216,6 @@ namespace Travel.Forms
 			format2.Alignment = StringAlignment.Far;
 
 
-			#region Data Entry Recently Flown
-			// The handler and the selection event were already wired above. Adding the handler
-			// again means one selection calls rlEntry_ListItemSelected twice.
-			rlEntry.SupportRenderedListHandler = EntryHandler;
-			rlEntry.ListItemSelected += new ListItemSelected(this.rlEntry_ListItemSelected);
-			#endregion
-
-
 			#region Data Entry Search Flights for Airport
 			Image FlightStatusImage = Utility.LoadImage("ExpressResources.Travel.flight-list.png");
 			rsFlightStatusHeader = new RenderedStaticImage(SharedStrings.FlightStatus, null, Constants.FontTallBold, Color.Black, FlightStatusImage);
