@@ -737,7 +737,7 @@ namespace Travel.Forms
 			this.menuItem46.Click += new System.EventHandler(this.menuPageOne_Click);
 			// menuItem47
 			this.menuItem47.Text = "";
-			this.menuItem47.Click += new System.EventHandler(this.menuPageOne_Click);
+			this.menuItem47.Click += new System.EventHandler(this.menuExpressSettings_Click);
 			// menuItem49
 			this.menuItem49.Text = "";
 			this.menuItem49.Click += new System.EventHandler(this.menuAboutExpress_Click);
