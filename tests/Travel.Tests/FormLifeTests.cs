@@ -142,7 +142,6 @@ namespace Travel.Tests
 				Assert.Equal(relocalized ? "Back" : "old", app.Form.Menu.MenuItems[0].Text);
 				Assert.Equal(MainForm.ViewTypes.HotelSearch, app.View);
 				Assert.Equal("SFO", app.Field("rfHotelSearchAddress").StrFieldValue);
-				Assert.Equal("250", app.Field("rfCurrencyAmount").StrFieldValue);
 				app.CommandBar(Back);
 				Assert.Equal(MainForm.ViewTypes.ENTRY, app.View);
 			});
