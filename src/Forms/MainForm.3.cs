@@ -216,6 +216,11 @@ namespace Travel.Forms
 			format2.Alignment = StringAlignment.Far;
 
 
+			#region Data Entry Recently Flown
+			rlEntry.SupportRenderedListHandler = EntryHandler;
+			#endregion
+
+
 			#region Data Entry Search Flights for Airport
 			Image FlightStatusImage = Utility.LoadImage("ExpressResources.Travel.flight-list.png");
 			rsFlightStatusHeader = new RenderedStaticImage(SharedStrings.FlightStatus, null, Constants.FontTallBold, Color.Black, FlightStatusImage);
