@@ -73,9 +73,32 @@ namespace PEXShared.Handler_Support
 			this.list.Invalidate();
 		}
 
+		/// <summary>
+		/// The first story's row also holds the category's title above it.
+		/// </summary>
+		public override int GetItemSize(int ndx)
+		{
+			return this._ItemSize + ((ndx == this.AdRows) ? this.TitleHeight : 0);
+		}
+
+		private int TitleHeight
+		{
+			get { return (this.categoryItem == null || this.categoryItem.Title.Length == 0) ? 0 : Constants.FontTallBold.Height + Configuration.ScaleY(8); }
+		}
+
 		protected override void OnDrawItem(Graphics g, Rectangle rc, int ndx, int OrigNdx)
 		{
 			NewsItem item = this._Items[ndx] as NewsItem;
+			if (ndx == 0 && this.TitleHeight > 0)
+			{
+				Rectangle rcHeader = new Rectangle(rc.X, rc.Y, rc.Width, this.TitleHeight);
+				g.FillRectangle(Constants.WhiteBrush, rcHeader);
+				StringFormat hf = new StringFormat(StringFormatFlags.NoWrap);
+				hf.LineAlignment = StringAlignment.Center;
+				hf.Trimming = StringTrimming.EllipsisCharacter;
+				g.DrawString(this.categoryItem.Title, Constants.FontTallBold, Constants.BlackBrush, rcHeader, hf);
+				rc = new Rectangle(rc.X, rc.Y + rcHeader.Height, rc.Width, rc.Height - rcHeader.Height);
+			}
 			Rectangle rcText = rc;
 			rcText.Inflate(-Configuration.ScaleX(3), -Configuration.ScaleY(2));
 			Rectangle rcTitle = rcText;

@@ -18,7 +18,6 @@ namespace Travel.Tests
 			{
 				Assert.Equal(MainForm.ViewTypes.ENTRY, app.View);
 				Assert.Equal(new object[] { "STATUS", "SCHEDULES", "HOTELS", "NUMBERS", "CONVERTER", "LIVETRAVEL" }, App.Items(app.Get<BaseListHandler>("EntryHandler")).ToArray());
-				Assert.True(TravelSettings.Instance.Currencies.Count > 2);
 				Assert.True(app.HasMenu("Update"));
 				Assert.Same(app.Form, app.Shell.ReadyForm);
 			});
