@@ -45,13 +45,7 @@ namespace PEXShared.Server
 				return false;
 			try
 			{
-				string token = ParseToken(this.dataStream);
-				if (token.StartsWith("error:"))
-				{
-					LastError = token.Substring(6);
-					return false;
-				}
-				if (token.IndexOf("start") < 0)
+				if (!this.ParseHeader())
 					return false;
 
 				if (this.ImageItem != null)

@@ -87,6 +87,21 @@ namespace PEXShared.Server
 
 		#region Parsing
 		/// <summary>
+		/// Reads the first token of the answer: true when it holds "start"; for "error:&lt;message&gt;"
+		/// LastError gets the message.
+		/// </summary>
+		protected bool ParseHeader()
+		{
+			string token = this.ParseToken(this.dataStream);
+			if (token.StartsWith("error:"))
+			{
+				LastError = token.Substring(6);
+				return false;
+			}
+			return token.IndexOf("start") >= 0;
+		}
+
+		/// <summary>
 		/// Reads the bytes up to the next delimiter (which is consumed) and returns them as UTF-8.
 		/// Running out of data before a delimiter throws, which fails the parse.
 		/// </summary>

@@ -49,13 +49,7 @@ namespace PEXShared.Server.Supercall
 				return false;
 			try
 			{
-				string token = ParseToken(this.dataStream);
-				if (token.StartsWith("error:"))
-				{
-					LastError = token.Substring(6);
-					return false;
-				}
-				if (token.IndexOf("start") < 0)
+				if (!this.ParseHeader())
 					return false;
 
 				foreach (SupercallItem item in this.Items)
