@@ -144,9 +144,9 @@ namespace Travel.Handler_Support
             {
                 sb.Append(Travel.Data.Strings.NotAvailableAbbr);
             }
-            // Adds a day offset when arrival lands 1 to 3 days away, e.g. 22:00 departing and
-            // 06:00 arriving two days later shows "(+1)".
-            TimeSpan ts = res.ArrivalDateTime.Subtract(res.DepartureDateTime);
+            // Adds a day offset when arrival lands on a calendar day 1 to 3 days away, e.g. 22:00
+            // departing and 06:00 arriving the next day shows "(+1)".
+            TimeSpan ts = res.ArrivalDateTime.Date.Subtract(res.DepartureDateTime.Date);
             // The difference is taken even when a time is MinValue; those huge spans exceed 3 days
             // and add no suffix.
             if (Math.Abs(ts.Days) > 0 && Math.Abs(ts.Days) <= 3)

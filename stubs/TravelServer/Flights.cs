@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
+using Travel.Data;
 
 namespace TravelServer
 {
@@ -177,16 +178,22 @@ namespace TravelServer
 		/// <summary>
 		/// Departure hours [from, to) for a time-of-day word; null (no filter) for any other text.
 		/// </summary>
+		/// <summary>
+		/// The time of day as a word or as the client's own text for it (Travel.Data.Strings).
+		/// </summary>
 		private static int[] TimeOfDay(string word)
 		{
-			switch (word.Trim().ToLowerInvariant())
-			{
-				case "morning": return new int[] { 5, 12 };
-				case "noon": return new int[] { 11, 14 };
-				case "afternoon": return new int[] { 12, 17 };
-				case "evening": return new int[] { 17, 24 };
-				default: return null;
-			}
+			word = word.Trim();
+			if (Same(word, "morning", Strings.Morning)) return new int[] { 5, 12 };
+			if (Same(word, "noon", Strings.Noon)) return new int[] { 11, 14 };
+			if (Same(word, "afternoon", Strings.Afternoon)) return new int[] { 12, 17 };
+			if (Same(word, "evening", Strings.Evening)) return new int[] { 17, 24 };
+			return null;
+		}
+
+		private static bool Same(string word, string name, string text)
+		{
+			return string.Equals(word, name, StringComparison.OrdinalIgnoreCase) || string.Equals(word, text, StringComparison.OrdinalIgnoreCase);
 		}
 
 		#endregion

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 
 using PEXShared.Controls;
@@ -104,6 +105,10 @@ namespace Travel.Tests
 				List<FlightItem> results = app.Get<List<FlightItem>>("FlightSearchResults");
 				Assert.Equal("WP101 WP105 CJ210 ZB330 MR400", Numbers(results));
 				Assert.Equal(DateTime.Today.AddDays(1), results[0].DepartureDateTime.Date);
+				object handler = app.Get<object>("FlightResultsHandler");
+				MethodInfo times = handler.GetType().GetMethod("FormatTimes", BindingFlags.NonPublic | BindingFlags.Instance);
+				Assert.EndsWith("(+1)", (string)times.Invoke(handler, new object[] { results[3] }));
+				Assert.DoesNotContain("(", (string)times.Invoke(handler, new object[] { results[0] }));
 				app.Select("rlFlightResults", "FlightResultsHandler", 2);
 				Assert.Equal(MainForm.ViewTypes.FlightInfo, app.View);
 				Assert.Same(results[2], Info(app).Flight);
@@ -325,9 +330,9 @@ namespace Travel.Tests
 		}
 
 		[Theory]
-		[InlineData("", 0, 1, 1, 5)]
+		[InlineData("", 0, 1, 1, 3)]
 		[InlineData("", 0, 2, 0, 5)]
-		[InlineData("", 3, 0, 2, 1)]
+		[InlineData("", 3, 0, 1, 1)]
 		[InlineData("CJ210", 0, 1, 1, 1)]
 		public void StatusSearchSendsTheRouteOrFlightWithDayAndTime(string number, int airline, int day, int time, int count)
 		{
