@@ -121,12 +121,11 @@ namespace PEXShared.Miscellaneous
 		}
 
 		/// <summary>
-		/// Reads a number with a '.' decimal point; 0 for anything else.
+		/// Reads a number with a '.' decimal point; anything else throws.
 		/// </summary>
 		public static float ParseFloat(string s)
 		{
-			float value;
-			return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : 0f;
+			return float.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture);
 		}
 
 		public static string EncodeURL(string s)

@@ -390,6 +390,7 @@ namespace Travel.Tests
 				Assert.Equal("SFO", app.Field("rfFlightSearchFrom").StrFieldValue);
 				Assert.Equal("JFK", app.Get<RenderedFieldList>("rfFlightSearchTo").History[0]);
 				Assert.Equal("SFO", app.Field("rfHotelSearchAddress").StrFieldValue);
+				Assert.Equal("United States", app.Field("rfHotelSearchCountry").StrFieldValue);
 				Assert.Equal("250", app.Field("rfCurrencyAmount").StrFieldValue);
 				Assert.Equal(hotel, TravelSettings.Instance.RecentHotels[0].Name);
 				app.Entry("HOTELS");

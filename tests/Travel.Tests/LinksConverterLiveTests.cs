@@ -92,6 +92,9 @@ namespace Travel.Tests
 				app.Click(Strings.Convert);
 				Assert.Equal("2.5 USD = 378.0000 JPY", Result(app, 1));
 				Assert.Equal("2.5 JPY = 0.0165 USD", Result(app, 2));
+				app.Field("rfCurrencyAmount").StrFieldValue = string.Empty;
+				app.Click(Strings.Convert);
+				Assert.Equal(string.Empty, Result(app, 1) + Result(app, 2));
 			});
 		}
 

@@ -159,7 +159,8 @@ namespace PEXShared.Controls.DataEntry
 		{
 			string s;
 			int i;
-			if (cache.TryGetValue(this.name, out s, out i))
+			// a saved empty value leaves the value the field was built with
+			if (cache.TryGetValue(this.name, out s, out i) && !string.IsNullOrEmpty(s))
 			{
 				this.strValue = s;
 				this.intValue = i;
