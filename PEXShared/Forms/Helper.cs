@@ -38,6 +38,7 @@ namespace PEXShared.Forms
 			if (ShowModal(f, owner) == DialogResult.OK)
 			{
 				bool localeChanged = tbLanguage.Text.Trim() != ExpressSettings.Language;
+				bool adsChanged = cbBanner.Checked != ExpressSettings.ShowBannerAds || cbTravel.Checked != ExpressSettings.ShowTravelAds;
 				ExpressSettings.ShowToolbar = cbToolbar.Checked;
 				ExpressSettings.ShowBannerAds = cbBanner.Checked;
 				ExpressSettings.ShowTravelAds = cbTravel.Checked;
@@ -48,6 +49,10 @@ namespace PEXShared.Forms
 				if (localeChanged)
 				{
 					BaseStrings.NotifyLocaleChanged();
+				}
+				if (adsChanged)
+				{
+					AdvertisingCache.Instance.OnAdsRefreshed();
 				}
 			}
 			f.Dispose();

@@ -689,7 +689,7 @@ namespace Travel.Forms
                     nextBannerAd = AdvertisingCache.GetNextBannerAd();
                 }
                 // The count includes the timestamp line, so the banner is only shown when at least
-                // one real ad exists. With ShowBannerAds off the banner is not touched at all.
+                // one real ad exists.
                 if (messageList.Count > 1)
                 {
                     this.AdsBanner.LoadMessageList(messageList, true);
@@ -700,6 +700,11 @@ namespace Travel.Forms
                 {
                     ((Control) this.AdsBanner).Visible = false;
                 }
+            }
+            else
+            {
+                this.AdsBanner.Stop();
+                ((Control) this.AdsBanner).Visible = false;
             }
         }
     }

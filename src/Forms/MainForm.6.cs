@@ -224,6 +224,7 @@ namespace Travel.Forms
             {
                 proxy.ProcessResponse();
                 EntryHandler.UpdateAvailableItems();
+                StoryListHandler.RefreshFromCache();
                 UpdateAdBanner(true);
             }
 		}

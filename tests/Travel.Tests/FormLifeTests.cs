@@ -339,6 +339,9 @@ namespace Travel.Tests
 				Assert.Equal(on, app.Get<VerticalTickerControl>("AdsBanner").Visible);
 				Assert.Equal(on, app.Get<BaseListHandler>("EntryHandler").ShowAd());
 				Assert.Equal(on, Device.DeviceLog.Lines.Exists(delegate (string l) { return l.StartsWith("Impression "); }));
+				app.Answers.Enqueue(Settings("ShowBannerAds", !on));
+				app.Click("ExpressSettings");
+				Assert.Equal(!on, app.Get<VerticalTickerControl>("AdsBanner").Visible);
 			}, true, delegate ()
 			{
 				ExpressSettings.ShowBannerAds = on;

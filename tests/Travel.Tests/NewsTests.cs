@@ -310,6 +310,8 @@ namespace Travel.Tests
 				Assert.Contains("on Monday", Stories[0].Story);
 				Assert.NotNull(Stories[0].NewsImage);
 				Assert.Equal(4, NewsItemsCache.Instance.UnreadItems("REDTRAVEL"));
+				app.Select("StoryList", "StoryListHandler", 1);
+				Assert.True(Stories[1].ReadStory);
 			});
 		}
 	}
