@@ -184,16 +184,12 @@ namespace TravelServer
 		private static int[] TimeOfDay(string word)
 		{
 			word = word.Trim();
-			if (Same(word, "morning", Strings.Morning)) return new int[] { 5, 12 };
-			if (Same(word, "noon", Strings.Noon)) return new int[] { 11, 14 };
-			if (Same(word, "afternoon", Strings.Afternoon)) return new int[] { 12, 17 };
-			if (Same(word, "evening", Strings.Evening)) return new int[] { 17, 24 };
+			if (word == "") return null;
+			if (Same(word, "morning") || Same(word, Strings.Morning)) return new int[] { 5, 12 };
+			if (Same(word, "noon") || Same(word, Strings.Noon)) return new int[] { 11, 14 };
+			if (Same(word, "afternoon") || Same(word, Strings.Afternoon)) return new int[] { 12, 17 };
+			if (Same(word, "evening") || Same(word, Strings.Evening)) return new int[] { 17, 24 };
 			return null;
-		}
-
-		private static bool Same(string word, string name, string text)
-		{
-			return string.Equals(word, name, StringComparison.OrdinalIgnoreCase) || string.Equals(word, text, StringComparison.OrdinalIgnoreCase);
 		}
 
 		#endregion
