@@ -54,6 +54,7 @@ namespace Travel.Controls
 				iView = 0;
 				AutoScroll = true;
 				AutoScrollPosition = new Point(0, 0);
+				Invalidate();
 			}
 		}
 		#endregion

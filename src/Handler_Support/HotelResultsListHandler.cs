@@ -57,9 +57,9 @@ namespace Travel.Handler_Support
 						return iResult;
 					return hotel1.Distance.CompareTo(hotel2.Distance);
 				case SortOrder.Price:
-					// Hotels whose rate is "Unknown" go after every known rate.
+					// Hotels whose rate is "Unknown" go after every known rate, nearest first.
 					if(hotel1.Rate.Equals(@"Unknown"))
-						return 1;
+						return hotel2.Rate.Equals(@"Unknown") ? hotel1.Distance.CompareTo(hotel2.Distance) : 1;
 					if(hotel2.Rate.Equals(@"Unknown"))
 						return -1;
 					// Comparing length before text puts shorter rates first, e.g. "$95" before

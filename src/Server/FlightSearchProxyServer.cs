@@ -85,7 +85,7 @@ namespace Travel.Server
 		
 		protected string ConstructP2()
 		{
-			return Airline;
+			return Utility.EncodeURL(Airline);
 		}
 
 		/// <summary>
@@ -97,9 +97,9 @@ namespace Travel.Server
 			switch(Mode)
 			{
 			case SearchMode.ByRoute:
-				return Date;
+				return Utility.EncodeURL(Date);
 			case SearchMode.ByFlight:
-				return FlightNum;
+				return Utility.EncodeURL(FlightNum);
 			default:
 				return string.Empty;
 			}
@@ -110,9 +110,9 @@ namespace Travel.Server
 			switch(Mode)
 			{
 			case SearchMode.ByRoute:
-				return From;
+				return Utility.EncodeURL(From);
 			case SearchMode.ByFlight:
-				return Date;
+				return Utility.EncodeURL(Date);
 			default:
 				return string.Empty;
 			}
@@ -120,7 +120,7 @@ namespace Travel.Server
 
 		protected string ConstructP5()
 		{
-			return To;
+			return Utility.EncodeURL(To);
 		}
 
 		#endregion

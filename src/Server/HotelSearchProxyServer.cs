@@ -137,35 +137,35 @@ namespace Travel.Server
 		}
 		protected string ConstructP3()
 		{
-			return City;
+			return Utility.EncodeURL(City);
 		}
 		protected string ConstructP4()
 		{
-			return State;
+			return Utility.EncodeURL(State);
 		}
 		protected string ConstructP5()
 		{
-			return Country;
+			return Utility.EncodeURL(Country);
 		}
 		protected string ConstructP6()
 		{
-			return HotelName;
+			return Utility.EncodeURL(HotelName);
 		}
 		protected string ConstructP7()
 		{
-			return Rating;
+			return Utility.EncodeURL(Rating);
 		}
 		protected string ConstructP8()
 		{
-			return Price;
+			return Utility.EncodeURL(Price);
 		}
 		protected string ConstructP9()
 		{
-			return Amenities;
+			return Utility.EncodeURL(Amenities);
 		}
 		protected string ConstructP11()
 		{
-			return PostalCode;
+			return Utility.EncodeURL(PostalCode);
 		}
 		protected string ConstructP12()
 		{

@@ -130,6 +130,31 @@ namespace Travel.Tests
 		}
 
 		[Fact]
+		public void PriceSortPutsUnknownRatesLastNearestFirst()
+		{
+			App.Run(delegate (App app)
+			{
+				List<HotelItem> results = Search(app, string.Empty, "Boston", "Massachusetts");
+				Assert.Equal("H501,H502,H503", Ids(results));
+				app.Choose("rcHotelResults", "rfHotelResultsSortOrder", "Price");
+				Assert.Equal("H501,H502,H503", Ids(results));
+			});
+		}
+
+		[Fact]
+		public void OptionsReachTheServerWholeWithReservedCharacters()
+		{
+			App.Run(delegate (App app)
+			{
+				Step1(app, string.Empty, "San Francisco", "California");
+				app.Field("rfHotelOptionsName").StrFieldValue = "B&B";
+				app.Click(Strings.Search);
+				app.WaitRequest();
+				Assert.Equal("H104", Ids(app.Get<List<HotelItem>>("HotelSearchResults")));
+			});
+		}
+
+		[Fact]
 		public void DetailsShowTheHotelPageThroughItsImagesAndPutItFirstInRecent()
 		{
 			App.Run(delegate (App app)
