@@ -289,16 +289,12 @@ namespace Travel.Controls
 
 			str = string.Format("{0:t}", flightLeg.DepartureDateTime);
 			g.DrawString(str, Miscellaneous.Constants.FontNormal, Miscellaneous.Constants.BlackBrush, rect, aligned);
-			// Marks an arrival on another calendar day with a signed day offset. Example: 22:00 to
-			// 06:10 next day is an 8h10m span, Days 0, bumped to 1, giving "+1d".
+			// Marks an arrival on another calendar day with a signed day offset, counted between
+			// the two dates. Example: 22:00 to 06:10 next day gives "+1d".
 			if (flightLeg.DepartureDateTime.DayOfYear != flightLeg.ArrivalDateTime.DayOfYear)
 			{
-				TimeSpan span = flightLeg.ArrivalDateTime - flightLeg.DepartureDateTime;
+				TimeSpan span = flightLeg.ArrivalDateTime.Date - flightLeg.DepartureDateTime.Date;
 				int iDays = span.Days;
-				if (span.Ticks < 0)
-					iDays--;
-				else
-					iDays++;
 				str = string.Format("{0:t} ({1}{2}d)", 	flightLeg.ArrivalDateTime, (iDays < 0) ? "-" : "+", Math.Abs(iDays));
 			}
 			else
@@ -530,10 +526,10 @@ namespace Travel.Controls
 
 			iWantWidth += (int) legSize.Width;
 
-			// The group width is capped to the client width less four borders plus two arrow
+			// The group width is capped to the client width less four borders and two arrow
 			// widths.
 			int iWidth = ClientRectangle.Width - (iBorderX * 4);
-			iWidth += (iArrowSize) * 2;
+			iWidth -= (iArrowSize) * 2;
 			if (iWantWidth > iWidth)
 				iWantWidth = iWidth;
 

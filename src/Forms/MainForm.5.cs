@@ -308,6 +308,7 @@ namespace Travel.Forms
 					MessageBoxIcon.Exclamation,
 					MessageBoxDefaultButton.Button1);
 				SetViewType(ViewType);
+				return;
 			}
 
 			// If the details structure is null, just return

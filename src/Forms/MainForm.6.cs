@@ -187,6 +187,7 @@ namespace Travel.Forms
                 {
                     sAccount = frmAccts.AccountName;
                 }
+                frmAccts.Dispose();
                 // Brings this form back to the front after the modal dialog closes.
                 Activate();
             }
@@ -199,6 +200,7 @@ namespace Travel.Forms
 					string subject = story.Title;
 					Utility.EMail(sAccount, frmEMail.rfTo.StrFieldValue, subject, story.Story, story.NewsImage);
                 }
+                frmEMail.Dispose();
                 Activate();
             }
         }

@@ -327,8 +327,9 @@ namespace Travel.Forms {
                 return;        
 
             f.Mode = FlightSearchProxyServer.SearchMode.ByRoute;
-            // Index 0 is "Any". Other indexes are shifted down by one into settings.Airlines.
-            if (rfFlightSearchAirline.IntFieldValue == 0)
+            // Index 0 is "Any". Other indexes are shifted down by one into settings.Airlines; an
+            // index beyond the list also counts as "Any".
+            if (rfFlightSearchAirline.IntFieldValue <= 0 || rfFlightSearchAirline.IntFieldValue > settings.Airlines.Count)
                 f.Airline = string.Empty;
             else
                 f.Airline = settings.Airlines[rfFlightSearchAirline.IntFieldValue-1].Code;
@@ -674,9 +675,9 @@ namespace Travel.Forms {
             if(rfHotelSearchCountry.IntFieldValue != -1 && rfHotelSearchCountry.IntFieldValue < settings.Countries.Count)
                 strCountryCode = settings.Countries[rfHotelSearchCountry.IntFieldValue].Code;
 
-            // Commas in the address are turned into spaces so that the key always splits into 5
-            // parts.
-            string searchKey = string.Format("{0}, {1}, {2}, {3}, {4}", rfHotelSearchAddress.StrFieldValue.Replace(",", " "), rfHotelSearchCity.StrFieldValue, strStateAbbr, rfHotelSearchZip.StrFieldValue, strCountryCode);
+            // Commas in the address, city and zip are turned into spaces so that the key always
+            // splits into 5 parts.
+            string searchKey = string.Format("{0}, {1}, {2}, {3}, {4}", rfHotelSearchAddress.StrFieldValue.Replace(",", " "), rfHotelSearchCity.StrFieldValue.Replace(",", " "), strStateAbbr, rfHotelSearchZip.StrFieldValue.Replace(",", " "), strCountryCode);
             if (!isAddressSearch) {
                 bool bError = false;
                 if (bCanSearchWithStateOnly) {

@@ -170,10 +170,12 @@ namespace Travel.Handler_Support
                 // Text starts after the icon plus a scaled 5-pixel gap; rows without an icon start
                 // at the left edge.
                 rc.X += mi.Width + Configuration.ScaleX(5);
+                rc.Width -= mi.Width + Configuration.ScaleX(5);
             }
 
             g.DrawString(txt, drawfont, Constants.BlackBrush, rc, drawformat);
             g.DrawLine(PEXShared.Miscellaneous.Constants.SeparatorLinePen, 0, rc.Bottom - 1, rc.Right, rc.Bottom - 1);
+            drawformat.Dispose();
         }
     }
 }
