@@ -113,31 +113,20 @@ namespace Travel.Tests
 		}
 
 		[Theory]
-		[InlineData("Rating", "H202,H201,H204,H203")]
-		[InlineData("Price", "H203,H204,H201,H202")]
-		[InlineData("Name", "H202,H204,H201,H203")]
-		public void ResultsOpenByLocationAndSortByTheChosenOrder(string sort, string order)
+		[InlineData("LGA", "", null, "H201,H204,H203,H202", "Rating", "H202,H201,H204,H203")]
+		[InlineData("LGA", "", null, "H201,H204,H203,H202", "Price", "H203,H204,H201,H202")]
+		[InlineData("LGA", "", null, "H201,H204,H203,H202", "Name", "H202,H204,H201,H203")]
+		[InlineData("", "Boston", "Massachusetts", "H501,H502,H503", "Price", "H501,H502,H503")]
+		public void ResultsOpenByLocationAndSortByTheChosenOrder(string address, string city, string state, string byLocation, string sort, string order)
 		{
 			App.Run(delegate (App app)
 			{
-				List<HotelItem> results = Search(app, "LGA");
+				List<HotelItem> results = Search(app, address, city, state);
 				Assert.Equal(MainForm.ViewTypes.HotelResults, app.View);
-				Assert.Equal("H201,H204,H203,H202", Ids(results));
+				Assert.Equal(byLocation, Ids(results));
 				app.Choose("rcHotelResults", "rfHotelResultsSortOrder", sort);
 				Assert.Equal(order, Ids(results));
 				Assert.Same(results[0], app.Get<BaseListHandler>("HotelResultsHandler").GetSelectedItem());
-			});
-		}
-
-		[Fact]
-		public void PriceSortPutsUnknownRatesLastNearestFirst()
-		{
-			App.Run(delegate (App app)
-			{
-				List<HotelItem> results = Search(app, string.Empty, "Boston", "Massachusetts");
-				Assert.Equal("H501,H502,H503", Ids(results));
-				app.Choose("rcHotelResults", "rfHotelResultsSortOrder", "Price");
-				Assert.Equal("H501,H502,H503", Ids(results));
 			});
 		}
 
