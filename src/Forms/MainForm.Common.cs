@@ -423,48 +423,48 @@ namespace Travel.Forms
 			switch(this.ViewType)
 			{
 				case ViewTypes.ENTRY:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rlEntry; break;
+					this.ActiveControl = this.rlEntry; break;
 				case ViewTypes.FlightStatusSearch:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rcFlightStatusSearch; break;
+					this.ActiveControl = this.rcFlightStatusSearch; break;
 				case ViewTypes.FlightScheduleSearch:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rcFlightSearch; break;
+					this.ActiveControl = this.rcFlightSearch; break;
 				case ViewTypes.FlightAirport:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rlFlightAirport; break;
+					this.ActiveControl = this.rlFlightAirport; break;
 				case ViewTypes.FlightResults:
 					if(keys == Keys.Up || keys == Keys.Left) 
-						this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rlFlightResults; 
+						this.ActiveControl = this.rlFlightResults; 
 					else
-						this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rcFlightResults;
+						this.ActiveControl = this.rcFlightResults;
 					break;
 				case ViewTypes.FlightInfo:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.ctlFlightInfo; break;
+					this.ActiveControl = this.ctlFlightInfo; break;
 				case ViewTypes.TravelLinksTop:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rlLinks; break;
+					this.ActiveControl = this.rlLinks; break;
 				case ViewTypes.TravelLinksList:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rlSubLinks; break;
+					this.ActiveControl = this.rlSubLinks; break;
 				case ViewTypes.CurrencyConverter:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rcConvert; break;
+					this.ActiveControl = this.rcConvert; break;
 				case ViewTypes.HotelSearch:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rcHotelSearch; break;
+					this.ActiveControl = this.rcHotelSearch; break;
 				case ViewTypes.HotelOptions:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rcHotelOptions; break;
+					this.ActiveControl = this.rcHotelOptions; break;
 				case ViewTypes.HotelRecent:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rlHotelRecent; break;
+					this.ActiveControl = this.rlHotelRecent; break;
 				case ViewTypes.HotelResults:
 					if(keys == Keys.Up || keys == Keys.Left) 
-						this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rlHotelResults; 
+						this.ActiveControl = this.rlHotelResults; 
 					else
-						this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.rcHotelResults;
+						this.ActiveControl = this.rcHotelResults;
 					break;
 				case ViewTypes.HotelInfo:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.ctlHotelInfo; break;
+					this.ActiveControl = this.ctlHotelInfo; break;
 				case ViewTypes.LiveAssist: 
 				case ViewTypes.LiveAssistInfo:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.ctlLiveAssist; break;
+					this.ActiveControl = this.ctlLiveAssist; break;
 				case ViewTypes.StoryList:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.StoryList; break;
+					this.ActiveControl = this.StoryList; break;
 				case ViewTypes.Story:
-					this.ActiveControl = (SharedInterfaces.ISupportTabbing)this.StoryViewer; break;
+					this.ActiveControl = this.StoryViewer; break;
 			}
 		}	
 	}

@@ -368,7 +368,7 @@ namespace Travel.Forms
 					// empty while the system data request is in progress.
 					if (DefaultCountryIndex < settings.Countries.Count)
 					{
-						ci = (CountryItem)settings.Countries[DefaultCountryIndex];
+						ci = settings.Countries[DefaultCountryIndex];
 					}
 
 					if (ci != null)

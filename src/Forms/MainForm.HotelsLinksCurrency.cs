@@ -39,7 +39,7 @@ namespace Travel.Forms
 					o.Items.Add(Strings.ThreeStar);
 					o.Items.Add(Strings.TwoStar);
 					o.Items.Add(Strings.OneStar);
-					o.SelectedIndex = ((RenderedField)e.Item).IntFieldValue;
+					o.SelectedIndex = e.Item.IntFieldValue;
 					break;
 
 				case "hotel_price":
@@ -49,7 +49,7 @@ namespace Travel.Forms
 					o.Items.Add(Strings.Between100and150);
 					o.Items.Add(Strings.Between50and100);
 					o.Items.Add(Strings.Below50);
-					o.SelectedIndex = ((RenderedField)e.Item).IntFieldValue;
+					o.SelectedIndex = e.Item.IntFieldValue;
 					break;
 			}
 		}
@@ -231,7 +231,7 @@ namespace Travel.Forms
 					o.Items.Add("Rating");
 					o.Items.Add("Price");
 					o.Items.Add("Name");
-					o.SelectedIndex = ((RenderedField)e.Item).IntFieldValue;
+					o.SelectedIndex = e.Item.IntFieldValue;
 					o.SelectedIndexChanged += new EventHandler(HotelResults_SelectedIndexChanged);
 					break;			
 			}
@@ -410,8 +410,8 @@ namespace Travel.Forms
 					cbCurrency = e.EditableControl as ExpressComboBox;
 
 					// Save the starting value in case the user selects currency history or complete list
-					this.iPrevious = ((RenderedField)e.Item).IntFieldValue;
-					this.strPrevious = ((RenderedField)e.Item).StrFieldValue;
+					this.iPrevious = e.Item.IntFieldValue;
+					this.strPrevious = e.Item.StrFieldValue;
 
 					// First add the most common to the list box
 					ndx = 0;
@@ -438,7 +438,7 @@ namespace Travel.Forms
 					}
 
 					// Set the selected index adjusting for the header items
-					iSelected = ((RenderedField)e.Item).IntFieldValue + 1;
+					iSelected = e.Item.IntFieldValue + 1;
 					// The stored field value indexes settings.Currencies, but the combo also holds
 					// header rows. One is added for the "Most Common" header, and one more once
 					// the index reaches the "Complete" header. For example, with iComplete at 6,
@@ -466,7 +466,7 @@ namespace Travel.Forms
 					// A header item may have been selected, replace with previous
 					if(e.EditableControl == cbCurrency)
 					{
-						r = e.Item as RenderedField;
+						r = e.Item;
 						if(r == null) return;
 
 						i = r.IntFieldValue;

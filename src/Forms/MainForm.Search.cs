@@ -30,7 +30,7 @@ namespace Travel.Forms {
                         foreach (AirlineItem ai in settings.Airlines)
                             ecb.Items.Add(ai);
 
-                        ecb.SelectedIndex = ((RenderedField) (e.Item)).IntFieldValue;
+                        ecb.SelectedIndex = e.Item.IntFieldValue;
                         break;
                     // The item order (today, tomorrow, yesterday) must match the switch in
                     // DoStatusSearch: 0 means today, 1 adds a day, 2 subtracts a day.
@@ -39,7 +39,7 @@ namespace Travel.Forms {
                         ecb.Items.Add(string.Format(Strings.TomorrowFormat, DateTime.Today.AddDays(1).ToShortDateString()));
                         ecb.Items.Add(string.Format(Strings.YesterdayFormat, DateTime.Today.AddDays(-1).ToShortDateString()));
 
-                        ecb.SelectedIndex = ((RenderedField)(e.Item)).IntFieldValue;
+                        ecb.SelectedIndex = e.Item.IntFieldValue;
                         break;
                     // Index 0 means no time filter. Other entries send their display text,
                     // lower-cased, as the time part of the date.
@@ -50,7 +50,7 @@ namespace Travel.Forms {
                         ecb.Items.Add(Strings.Afternoon);
                         ecb.Items.Add(Strings.Evening);
 
-                        ecb.SelectedIndex = ((RenderedField)(e.Item)).IntFieldValue;
+                        ecb.SelectedIndex = e.Item.IntFieldValue;
                         break;
                 }
             }
@@ -242,7 +242,7 @@ namespace Travel.Forms {
             // A single match goes straight to the detail view. Two or more matches go to the
             // sortable list.
             if (FlightSearchResults.Count == 1) {
-                ctlFlightInfo.Flight = (FlightItem) FlightSearchResults[0];
+                ctlFlightInfo.Flight = FlightSearchResults[0];
                 ctlFlightInfo.ShowStatus = true;
                 vType = ViewTypes.FlightInfo;
                 Utility.AddMenuHack(this);
@@ -274,7 +274,7 @@ namespace Travel.Forms {
                         foreach (AirlineItem ai in settings.Airlines)
                             ecb.Items.Add(ai);
 
-                        ecb.SelectedIndex = ((RenderedField)(e.Item)).IntFieldValue;
+                        ecb.SelectedIndex = e.Item.IntFieldValue;
                         break;
                     // This list uses "All" rather than "Any" at index 0, but index 0 likewise
                     // means no time filter. Unlike the status search, the time text is sent
@@ -286,7 +286,7 @@ namespace Travel.Forms {
                         ecb.Items.Add(Strings.Afternoon);
                         ecb.Items.Add(Strings.Evening);
 
-                        ecb.SelectedIndex = ((RenderedField)(e.Item)).IntFieldValue;
+                        ecb.SelectedIndex = e.Item.IntFieldValue;
                         break;
                 }
             }
@@ -343,7 +343,7 @@ namespace Travel.Forms {
                 f.Date = dtDepart.ToString("yyyy-MM-dd");
             // The direct-only flag is false when the button is absent, and true when its value is
             // non-zero.
-            f.DirectOnly = rfFlightSearchDirect == null ? false : (((RenderedButton)rfFlightSearchDirect).IntFieldValue != 0);
+            f.DirectOnly = rfFlightSearchDirect == null ? false : (rfFlightSearchDirect.IntFieldValue != 0);
 
             rcFlightSearch.SaveControlValues();
             HideAll();
@@ -394,7 +394,7 @@ namespace Travel.Forms {
             }
 
             if (FlightSearchResults.Count == 1) {
-                ctlFlightInfo.Flight = (FlightItem) FlightSearchResults[0];
+                ctlFlightInfo.Flight = FlightSearchResults[0];
                 ctlFlightInfo.ShowStatus = false;
                 vType = ViewTypes.FlightInfo;
                 Utility.AddMenuHack(this);
@@ -479,7 +479,7 @@ namespace Travel.Forms {
                         ecb.Items.Add(Strings.DepartureTime);
                         ecb.Items.Add(Strings.ArrivalTime);
                         ecb.Items.Add(Strings.Stops);
-                        ecb.SelectedIndex = ((RenderedField)(e.Item)).IntFieldValue;
+                        ecb.SelectedIndex = e.Item.IntFieldValue;
                         ecb.SelectedIndexChanged += new EventHandler(FlightResults_SelectedIndexChanged);
                         break;
                 }
@@ -549,7 +549,7 @@ namespace Travel.Forms {
             if (ecb == null)
                 return;
 
-            RenderedField cntl = e.Item as RenderedField;
+            RenderedField cntl = e.Item;
 
             switch (cntl.Name) {
                 // A stored value of -1 (nothing chosen) is shown as the first state, and that

@@ -76,9 +76,9 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, 7));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcFlightStatusSearch;
-                    ((Control) this.rcFlightStatusSearch).Visible = true;
+                    this.rcFlightStatusSearch.Visible = true;
                     return;
 
                 case ViewTypes.FlightScheduleSearch:
@@ -86,16 +86,16 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, 7));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcFlightSearch;
-                    ((Control) this.rcFlightSearch).Visible = true;
+                    this.rcFlightSearch.Visible = true;
                     return;
 
                 case ViewTypes.FlightAirport:
                     this.SetMainMenu(this.mainMenu_Entry);
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     // The header asks for the departure airport whenever FromAirports has entries.
                     // A null or empty list means only the arrival airport is left to pick.
                     if ((this.FlightAirportHandler.FromAirports != null) && (this.FlightAirportHandler.FromAirports.Count != 0))
@@ -107,18 +107,18 @@ namespace Travel.Forms
                         this.rsFlightAirportHeader.StrText = Strings.SelectArrivalAirport;
                     }
                     base.ActiveControl = this.rlFlightAirport;
-                    ((Control) this.rcFlightAirport).Visible = true;
-                    ((Control) this.rlFlightAirport).Visible = true;
+                    this.rcFlightAirport.Visible = true;
+                    this.rlFlightAirport.Visible = true;
                     return;
 
                 case ViewTypes.FlightResults:
                     this.SetMainMenu(this.mainMenu_FlightResult);
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlFlightResults;
-                    ((Control) this.rcFlightResults).Visible = true;
-                    ((Control) this.rlFlightResults).Visible = true;
+                    this.rcFlightResults.Visible = true;
+                    this.rlFlightResults.Visible = true;
                     return;
 
                 case ViewTypes.FlightInfo:
@@ -143,7 +143,7 @@ namespace Travel.Forms
                         this.CommandBar.AddItem(new TuxedoCommandBarItem(Strings.Status, 8));
                     }
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.ctlFlightInfo;
                     if (this.ctlFlightInfo.ShowStatus)
                     {
@@ -162,9 +162,9 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Next, 7));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Recent, 9));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcHotelSearch;
-                    ((Control) this.rcHotelSearch).Visible = true;
+                    this.rcHotelSearch.Visible = true;
                     return;
 
                 case ViewTypes.HotelOptions:
@@ -172,9 +172,9 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, 7));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcHotelOptions;
-                    ((Control) this.rcHotelOptions).Visible = true;
+                    this.rcHotelOptions.Visible = true;
                     return;
 
                 case ViewTypes.HotelRecent:
@@ -182,10 +182,10 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlHotelRecent;
-                    ((Control) this.rcHotelRecent).Visible = true;
-                    ((Control) this.rlHotelRecent).Visible = true;
+                    this.rcHotelRecent.Visible = true;
+                    this.rlHotelRecent.Visible = true;
                     return;
 
                 case ViewTypes.HotelResults:
@@ -193,10 +193,10 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlHotelResults;
-                    ((Control) this.rcHotelResults).Visible = true;
-                    ((Control) this.rlHotelResults).Visible = true;
+                    this.rcHotelResults.Visible = true;
+                    this.rlHotelResults.Visible = true;
                     return;
 
                 case ViewTypes.HotelInfo:
@@ -214,7 +214,7 @@ namespace Travel.Forms
                         }
                         this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
                         this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                        ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                        this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                         // The menu item is gated by the same flag as the command bar button, so
                         // both entry points to the map agree.
                         this.menu_HotelInfo_Map.Enabled = canMap;
@@ -227,9 +227,9 @@ namespace Travel.Forms
                     this.SetMainMenu(this.mainMenu_LinksTop);
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlLinks;
-                    ((Control) this.rlLinks).Visible = true;
+                    this.rlLinks.Visible = true;
                     return;
 
                 case ViewTypes.TravelLinksList:
@@ -237,9 +237,9 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlSubLinks;
-                    ((Control) this.rlSubLinks).Visible = true;
+                    this.rlSubLinks.Visible = true;
                     return;
 
                 case ViewTypes.CurrencyConverter:
@@ -247,9 +247,9 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(Strings.Convert, CMDBAR_CONVERT));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcConvert;
-                    ((Control) this.rcConvert).Visible = true;
+                    this.rcConvert.Visible = true;
                     return;
 
                 case ViewTypes.LiveAssist:
@@ -263,7 +263,7 @@ namespace Travel.Forms
                             this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.MoreInfo, CMDBAR_MORE));
                         }
                         this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                        ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                        this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                         base.ActiveControl = this.ctlLiveAssist;
                         // One control serves both views. Mode Ad shows the offer with a More Info
                         // button, and Info shows the detail view without that button.
@@ -279,7 +279,7 @@ namespace Travel.Forms
                             item.LongDesc = this.settings.LiveTravel[0].Detail.LongDesc;
                         }
                         this.ctlLiveAssist.Item = item;
-                        ((Control) this.ctlLiveAssist).Visible = true;
+                        this.ctlLiveAssist.Visible = true;
                         return;
                     }
 
@@ -291,9 +291,9 @@ namespace Travel.Forms
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, 2));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.StoryList;
-                    ((Control) this.StoryList).Visible = true;
+                    this.StoryList.Visible = true;
                     return;
 
                 case ViewTypes.Story:
@@ -302,7 +302,7 @@ namespace Travel.Forms
                     // does not touch toolbar visibility.
                     this.ManageStoryViewerMenu();
                     base.ActiveControl = this.StoryViewer;
-                    ((Control) this.StoryViewer).Visible = true;
+                    this.StoryViewer.Visible = true;
                     return;
 
                 case ViewTypes.ENTRY:
@@ -310,12 +310,12 @@ namespace Travel.Forms
                     this.SetMainMenu(this.mainMenu_Entry);
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, 2));
-                    ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+                    this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     // An ad impression is counted every time the entry view is shown, including
                     // each return to it. Unknown view types also land here.
                     this.EntryHandler.CountAdImpression();
                     base.ActiveControl = this.rlEntry;
-                    ((Control) this.rlEntry).Visible = true;
+                    this.rlEntry.Visible = true;
                     return;
             }
         }
@@ -333,7 +333,7 @@ namespace Travel.Forms
         private void menuExpressSettings_Click(object sender, EventArgs e)
         {
             Helper.ShowPexSettingsForm(this);
-            ((Control) this.CommandBar).Visible = ExpressSettings.ShowToolbar;
+            this.CommandBar.Visible = ExpressSettings.ShowToolbar;
             this.UpdateZipCodeFields();
         }
 
@@ -411,7 +411,7 @@ namespace Travel.Forms
                         // control, not to the banner.
                         this.SetActiveControlByViewType(e.KeyCode);
                     }
-                    else if ((base.ActiveControl != this.AdsBanner) && ((Control) this.AdsBanner).Visible)
+                    else if ((base.ActiveControl != this.AdsBanner) && this.AdsBanner.Visible)
                     {
                         base.ActiveControl = this.AdsBanner;
                     }
@@ -433,7 +433,7 @@ namespace Travel.Forms
                     {
                         this.SetActiveControlByViewType(e.KeyCode);
                     }
-                    else if ((base.ActiveControl != this.CommandBar) && ((Control) this.CommandBar).Visible)
+                    else if ((base.ActiveControl != this.CommandBar) && this.CommandBar.Visible)
                     {
                         base.ActiveControl = this.CommandBar;
                     }
@@ -455,7 +455,7 @@ namespace Travel.Forms
                     {
                         this.SetActiveControlByViewType(e.KeyCode);
                     }
-                    else if ((base.ActiveControl != this.AdsBanner) && ((Control) this.AdsBanner).Visible)
+                    else if ((base.ActiveControl != this.AdsBanner) && this.AdsBanner.Visible)
                     {
                         base.ActiveControl = this.AdsBanner;
                     }
@@ -477,7 +477,7 @@ namespace Travel.Forms
                     {
                         this.SetActiveControlByViewType(e.KeyCode);
                     }
-                    else if ((base.ActiveControl != this.CommandBar) && ((Control) this.CommandBar).Visible)
+                    else if ((base.ActiveControl != this.CommandBar) && this.CommandBar.Visible)
                     {
                         base.ActiveControl = this.CommandBar;
                     }
@@ -694,17 +694,17 @@ namespace Travel.Forms
                 {
                     this.AdsBanner.LoadMessageList(messageList, true);
                     this.AdsBanner.Start();
-                    ((Control) this.AdsBanner).Visible = bShow;
+                    this.AdsBanner.Visible = bShow;
                 }
                 else
                 {
-                    ((Control) this.AdsBanner).Visible = false;
+                    this.AdsBanner.Visible = false;
                 }
             }
             else
             {
                 this.AdsBanner.Stop();
-                ((Control) this.AdsBanner).Visible = false;
+                this.AdsBanner.Visible = false;
             }
         }
     }
