@@ -49,7 +49,7 @@ namespace Travel.Forms
                     menuFullStory.Enabled = true;
                     menuNewsImage.Enabled = true;
 							
-                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                     CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Full, CMDBAR_FULLSTORY));
                     CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Mail, CMDBAR_MAILSTORY));
                     CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Image, CMDBAR_IMAGE));
@@ -59,10 +59,10 @@ namespace Travel.Forms
                     menuFullStory.Enabled = true;
                     menuNewsImage.Enabled = false;
 						
-                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                     CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Full, CMDBAR_FULLSTORY));
                     CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Mail, CMDBAR_MAILSTORY));
-                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                 }
             }
             else
@@ -72,18 +72,18 @@ namespace Travel.Forms
                 {
                     menuNewsImage.Enabled = true;
 
-                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                     CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Mail, CMDBAR_MAILSTORY));
                     CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Image, CMDBAR_IMAGE));
-                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                 }
                 else
                 {
                     menuNewsImage.Enabled = false;
 
-                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                     CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Mail, CMDBAR_MAILSTORY));
-                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                 }
             }
             // All items are still added when the toolbar is hidden, so the menu state and the bar

@@ -70,12 +70,10 @@ namespace Travel.Forms
                 case ViewTypes.FlightStatusSearch:
                     this.SetMainMenu(this.mainMenu_FlightStatusSearch);
                     // Command bar IDs must match the dispatch in
-                    // tuxedoCommandBar_CommandBarItemClicked: 1 page one, 2 update, 3 back, 6
-                    // call, 7 search, 8 status, 9 recent. The constants handle map, more info and
-                    // convert.
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, 7));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    // tuxedoCommandBar_CommandBarItemClicked.
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, CMDBAR_SEARCH));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcFlightStatusSearch;
                     this.rcFlightStatusSearch.Visible = true;
@@ -83,9 +81,9 @@ namespace Travel.Forms
 
                 case ViewTypes.FlightScheduleSearch:
                     this.SetMainMenu(this.mainMenu_FlightScheduleSearch);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, 7));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, CMDBAR_SEARCH));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcFlightSearch;
                     this.rcFlightSearch.Visible = true;
@@ -93,8 +91,8 @@ namespace Travel.Forms
 
                 case ViewTypes.FlightAirport:
                     this.SetMainMenu(this.mainMenu_Entry);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     // The header asks for the departure airport whenever FromAirports has entries.
                     // A null or empty list means only the arrival airport is left to pick.
@@ -113,8 +111,8 @@ namespace Travel.Forms
 
                 case ViewTypes.FlightResults:
                     this.SetMainMenu(this.mainMenu_FlightResult);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlFlightResults;
                     this.rcFlightResults.Visible = true;
@@ -133,16 +131,16 @@ namespace Travel.Forms
                     {
                         this.SetMainMenu(this.mainMenu_FlightInfo);
                     }
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                     if (this.ctlFlightInfo.ShowStatus)
                     {
-                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, 2));
+                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, CMDBAR_UPDATE));
                     }
                     else
                     {
-                        this.CommandBar.AddItem(new TuxedoCommandBarItem(Strings.Status, 8));
+                        this.CommandBar.AddItem(new TuxedoCommandBarItem(Strings.Status, CMDBAR_STATUS));
                     }
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.ctlFlightInfo;
                     if (this.ctlFlightInfo.ShowStatus)
@@ -156,12 +154,12 @@ namespace Travel.Forms
 
                 case ViewTypes.HotelSearch:
                     this.SetMainMenu(this.mainMenu_HotelSearch);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                     // "Next" reuses ID 7 on purpose. menuSearch_Click treats ID 7 in HotelSearch
                     // as validate-and-advance to HotelOptions, not as a search.
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Next, 7));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Recent, 9));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Next, CMDBAR_SEARCH));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Recent, CMDBAR_RECENT));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcHotelSearch;
                     this.rcHotelSearch.Visible = true;
@@ -169,9 +167,9 @@ namespace Travel.Forms
 
                 case ViewTypes.HotelOptions:
                     this.SetMainMenu(this.mainMenu_HotelOptions);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, 7));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Search, CMDBAR_SEARCH));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcHotelOptions;
                     this.rcHotelOptions.Visible = true;
@@ -179,9 +177,9 @@ namespace Travel.Forms
 
                 case ViewTypes.HotelRecent:
                     this.SetMainMenu(this.mainMenu_HotelList);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlHotelRecent;
                     this.rcHotelRecent.Visible = true;
@@ -190,9 +188,9 @@ namespace Travel.Forms
 
                 case ViewTypes.HotelResults:
                     this.SetMainMenu(this.mainMenu_HotelList);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlHotelResults;
                     this.rcHotelResults.Visible = true;
@@ -207,13 +205,13 @@ namespace Travel.Forms
                         HotelItem hotel = this.HotelRecentHandler.GetSelectedItem() as HotelItem;
                         bool canMap = (hotel != null) ? hotel.CanMap() : false;
                         this.SetMainMenu(this.mainMenu_HotelInfo);
-                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                         if (canMap)
                         {
                             this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Map, CMDBAR_MAP));
                         }
-                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
-                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                         this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                         // The menu item is gated by the same flag as the command bar button, so
                         // both entry points to the map agree.
@@ -225,8 +223,8 @@ namespace Travel.Forms
 
                 case ViewTypes.TravelLinksTop:
                     this.SetMainMenu(this.mainMenu_LinksTop);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlLinks;
                     this.rlLinks.Visible = true;
@@ -234,9 +232,9 @@ namespace Travel.Forms
 
                 case ViewTypes.TravelLinksList:
                     this.SetMainMenu(this.mainMenu_LinksList);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rlSubLinks;
                     this.rlSubLinks.Visible = true;
@@ -244,9 +242,9 @@ namespace Travel.Forms
 
                 case ViewTypes.CurrencyConverter:
                     this.SetMainMenu(this.mainMenu_Currency);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(Strings.Convert, CMDBAR_CONVERT));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.rcConvert;
                     this.rcConvert.Visible = true;
@@ -256,13 +254,13 @@ namespace Travel.Forms
                 case ViewTypes.LiveAssistInfo:
                     {
                         this.SetMainMenu((NewLocation == ViewTypes.LiveAssist) ? this.mainMenu_LiveAssist : this.mainMenu_LiveAssistInfo);
-                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, 6));
+                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Call, CMDBAR_CALL));
                         if (NewLocation == ViewTypes.LiveAssist)
                         {
                             this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.MoreInfo, CMDBAR_MORE));
                         }
-                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
+                        this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
                         this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                         base.ActiveControl = this.ctlLiveAssist;
                         // One control serves both views. Mode Ad shows the offer with a More Info
@@ -288,9 +286,9 @@ namespace Travel.Forms
                     // Only this view clears the command bar explicitly before adding its buttons.
                     // Here Update sits after PageOne, unlike the entry view.
                     this.CommandBar.Clear();
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, 3));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, 2));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, CMDBAR_UPDATE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     base.ActiveControl = this.StoryList;
                     this.StoryList.Visible = true;
@@ -308,8 +306,8 @@ namespace Travel.Forms
                 case ViewTypes.ENTRY:
                 default:
                     this.SetMainMenu(this.mainMenu_Entry);
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, 1));
-                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, 2));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
+                    this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Update, CMDBAR_UPDATE));
                     this.CommandBar.Visible = ExpressSettings.ShowToolbar;
                     // An ad impression is counted every time the entry view is shown, including
                     // each return to it. Unknown view types also land here.
@@ -615,31 +613,31 @@ namespace Travel.Forms
             }
             switch (e.Item.ID)
             {
-                case 1:
+                case CMDBAR_PAGEONE:
                     this.menuPageOne_Click(this, null);
                     return;
 
-                case 2:
+                case CMDBAR_UPDATE:
                     this.menuUpdate_Click(this, null);
                     return;
 
-                case 3:
+                case CMDBAR_BACK:
                     this.menuBack_Click(this, null);
                     return;
 
-                case 6:
+                case CMDBAR_CALL:
                     this.menuCall_Click(this, null);
                     return;
 
-                case 7:
+                case CMDBAR_SEARCH:
                     this.menuSearch_Click(this, null);
                     return;
 
-                case 8:
+                case CMDBAR_STATUS:
                     this.menuStatus_Click(this, null);
                     return;
 
-                case 9:
+                case CMDBAR_RECENT:
                     this.menuRecent_Click(this, null);
                     return;
 
@@ -647,15 +645,15 @@ namespace Travel.Forms
                     this.menuMap_Click(this, null);
                     return;
 
-                case 11:
+                case CMDBAR_IMAGE:
                     this.menuNewsImage_Click(this, null);
                     return;
 
-                case 12:
+                case CMDBAR_MAILSTORY:
                     this.menuEMailStory_Click(this, null);
                     return;
 
-                case 13:
+                case CMDBAR_FULLSTORY:
                     this.menuFullStory_Click(this, null);
                     return;
 
