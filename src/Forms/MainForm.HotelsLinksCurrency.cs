@@ -261,8 +261,7 @@ namespace Travel.Forms
 
 		private void rlHotelResults_ListItemSelected(object sender, RenderedListEventArgs e)
 		{
-			HotelItem o = this.HotelResultsHandler.GetSelectedItem() as HotelItem;
-			ShowHotelInfo(o);
+			ShowHotelInfo(this.HotelResultsHandler.GetSelectedItem() as HotelItem);
 		}
 
 		private void ShowHotelInfo(HotelItem Hotel)
@@ -378,8 +377,7 @@ namespace Travel.Forms
 					_Hotel.PostalCode, _Hotel.PhoneNumber
 					);
 
-				string o = string.Format(PEXShared.Data.SharedStrings.AddedToContactsFormat, _Hotel.Name);
-				MessageBox.Show(o);
+				MessageBox.Show(string.Format(PEXShared.Data.SharedStrings.AddedToContactsFormat, _Hotel.Name));
 			}
 		}
 

@@ -197,8 +197,7 @@ namespace Travel.Forms
                 OutlookEMailForm frmEMail = new OutlookEMailForm();
                 if (frmEMail.ShowDialog() == DialogResult.OK)
                 {
-					string subject = story.Title;
-					Utility.EMail(sAccount, frmEMail.rfTo.StrFieldValue, subject, story.Story, story.NewsImage);
+					Utility.EMail(sAccount, frmEMail.rfTo.StrFieldValue, story.Title, story.Story, story.NewsImage);
                 }
                 frmEMail.Dispose();
                 Activate();

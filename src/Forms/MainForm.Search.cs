@@ -586,8 +586,7 @@ namespace Travel.Forms {
             if (e.SelectedIndex == -1)
                 return;
 
-            string strHotelSearch = rfHotelSearchAddress.StrFieldValue;
-			string[] strSearch = strHotelSearch.Split(',');
+			string[] strSearch = rfHotelSearchAddress.StrFieldValue.Split(',');
 
 			// Exactly 5 parts are expected. Commas in the address were replaced with spaces when
 			// the key was saved, so only the four separators split it.

@@ -554,8 +554,7 @@ namespace Travel.Forms
                         // the user is asked to update, and the view does not change either way.
                         if (NewsItemsCache.Instance.TotalItems(str) == 0)
                         {
-                            DialogResult result = MessageBox.Show(Strings.NoCachedNewsMsg, Strings.Travel, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
-                            if (result == DialogResult.Yes)
+                            if (MessageBox.Show(Strings.NoCachedNewsMsg, Strings.Travel, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                             {
                                 this.HandleUpdate();
                             }

@@ -189,8 +189,7 @@ namespace Travel.Handler_Support
                 iLines = 3;
             }
 
-            int ih = iLines * Constants.FontNormalHeight + (2 * iBorderSize);
-            return ih;
+            return iLines * Constants.FontNormalHeight + (2 * iBorderSize);
         }
 
         protected int iBorderSize = Configuration.ScaleY(2);

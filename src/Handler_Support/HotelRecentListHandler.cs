@@ -49,8 +49,7 @@ namespace Travel.Handler_Support
                 iLines = 2;
             }
 
-            int ih = iLines * Constants.FontNormalHeight + (2 * iBorderSize);
-            return ih;
+            return iLines * Constants.FontNormalHeight + (2 * iBorderSize);
         }
         protected override void OnDrawItem(Graphics g, Rectangle rc, int ndx, int OrigNdx)
         {

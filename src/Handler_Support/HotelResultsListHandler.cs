@@ -126,8 +126,7 @@ namespace Travel.Handler_Support
 			int iNLines=3;
 			if(Configuration.SupportsLandscapeOrientation && !Configuration.SupportsPortLand)
 				iNLines=2;
-			int iHeight=iNLines*Constants.FontNormalHeight+2*iBorderSize;
-			return iHeight;
+			return iNLines*Constants.FontNormalHeight+2*iBorderSize;
 		}
 
 		protected int iBorderSize=Configuration.ScaleY(2);
