@@ -30,10 +30,10 @@ namespace Travel.Controls
 		/// Raised with the current FlightLeg, not the FlightItem. The handler is expected to fill
 		/// that leg's Status and repaint.
 		/// </summary>
-		protected virtual void OnFlightStatusRequested(object flight)
+		protected virtual void OnFlightStatusRequested(object leg)
 		{
 			if (FlightStatusRequested != null)
-				FlightStatusRequested(this, flight);
+				FlightStatusRequested(this, leg);
 		}
 
 		#endregion
@@ -224,9 +224,9 @@ namespace Travel.Controls
 			else
 			{
 				int iX = (rect.Width - (int) (carrierSize.Width + equipSize.Width + iBorderX)) / 2;
-				int iCarrierX = iX + (int)carrierSize.Width + iBorderX;
+				int iEquipX = iX + (int)carrierSize.Width + iBorderX;
 				g.DrawString(carrier, Miscellaneous.Constants.FontNormal, Miscellaneous.Constants.BlackBrush, new Rectangle(iX, rect.Top, (int) carrierSize.Width, rect.Height), aligned);
-				g.DrawString(equip, Miscellaneous.Constants.FontItalic, Miscellaneous.Constants.BlackBrush, new Rectangle(iCarrierX, rect.Top, (int) equipSize.Width, rect.Height), aligned);
+				g.DrawString(equip, Miscellaneous.Constants.FontItalic, Miscellaneous.Constants.BlackBrush, new Rectangle(iEquipX, rect.Top, (int) equipSize.Width, rect.Height), aligned);
 			}
 
 			iY += iYIncrement + iBorderY;

@@ -1,7 +1,7 @@
 namespace Travel.Controls
 {
     /// <summary>
-    /// Raised with the flight whose status the user asked to see.
+    /// Raised with the flight leg whose status the user asked to see.
     /// </summary>
-    public delegate void FlightStatusRequested(object sender, object flight);
+    public delegate void FlightStatusRequested(object sender, object leg);
 }

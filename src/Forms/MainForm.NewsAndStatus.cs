@@ -269,7 +269,7 @@ namespace Travel.Forms
 		/// Runs only when the FLIGHT channel may update. The request is made without calling
 		/// HideAll, so the flight view stays visible behind the progress bar.
 		/// </summary>
-		private void ctlFlightInfo_FlightStatusRequested(object sender, object flight)
+		private void ctlFlightInfo_FlightStatusRequested(object sender, object leg)
 		{
 			if (ProxyControl != null)
 				return;
@@ -278,7 +278,7 @@ namespace Travel.Forms
 				FlightStatusProxyServer server = new FlightStatusProxyServer();
 				if (server != null)
 				{
-					server.Flight = flight as FlightLeg;
+					server.Flight = leg as FlightLeg;
 
 					ProxyControl = new ProxyServerProgressControl(this, server);
 					if (ProxyControl != null) 

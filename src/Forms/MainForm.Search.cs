@@ -95,8 +95,8 @@ namespace Travel.Forms {
 
 
             try {
-                String strLimited = rfFlightStatusNum.StrFieldValue;
-                if (strLimited.Length == 0) {
+                String strFlightNum = rfFlightStatusNum.StrFieldValue;
+                if (strFlightNum.Length == 0) {
                     if (rfFlightStatusFrom.StrFieldValue.Length == 0 || rfFlightStatusTo.StrFieldValue.Length == 0) {
                         MessageBox.Show(Strings.EnterFlightNumberLocationMsg, SharedStrings.FlightStatus, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                         return;
@@ -124,11 +124,11 @@ namespace Travel.Forms {
                     // them is a letter. For example "UA123" gives airline "UA" and number "123",
                     // and "9W45" gives "9W" and "45". A plain "123" uses the airline picked in the
                     // combo instead.
-                    if (strLimited.Length > 2) {
-                        if (Char.IsLetter(strLimited[0]) || Char.IsLetter(strLimited[1])) {
+                    if (strFlightNum.Length > 2) {
+                        if (Char.IsLetter(strFlightNum[0]) || Char.IsLetter(strFlightNum[1])) {
                             bAirline = true;
-                            f.Airline = strLimited.Substring(0, 2);
-                            strLimited = strLimited.Substring(2);
+                            f.Airline = strFlightNum.Substring(0, 2);
+                            strFlightNum = strFlightNum.Substring(2);
                         }
                     }
                     if (!bAirline) {
@@ -145,7 +145,7 @@ namespace Travel.Forms {
                     // The number must be 1 to 4 characters long and parse to a non-zero integer.
                     // With a typed code the message asks for an airline, because the split prefix
                     // is the likely cause.
-                    if (strLimited.Length < 1 || strLimited.Length > 4 || Utility.ParseInteger(strLimited) == 0) {
+                    if (strFlightNum.Length < 1 || strFlightNum.Length > 4 || Utility.ParseInteger(strFlightNum) == 0) {
                         if (bAirline)
                             MessageBox.Show(Strings.SelectAirlineMsg, SharedStrings.FlightStatus, MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                         else
@@ -153,7 +153,7 @@ namespace Travel.Forms {
 
                         return;
                     }
-                    f.FlightNum = strLimited;
+                    f.FlightNum = strFlightNum;
 
                     f.Mode = FlightSearchProxyServer.SearchMode.ByFlight;
                     rfFlightStatusNum.AppendHistory(6);
@@ -659,12 +659,12 @@ namespace Travel.Forms {
 
             // For the US and Canada, a city must come with a state if no zip is given. For other
             // countries, a city or a zip alone is enough.
-            bool bCanSearchWithStateOnly = (rfHotelSearchCountry.IntFieldValue == settings.GetCountryIndex("US") ||
-                                            rfHotelSearchCountry.IntFieldValue == settings.GetCountryIndex("CA"));
-            bool isAddressSearch = false;
+            bool bStateRequired = (rfHotelSearchCountry.IntFieldValue == settings.GetCountryIndex("US") ||
+                                   rfHotelSearchCountry.IntFieldValue == settings.GetCountryIndex("CA"));
+            bool isAirportSearch = false;
             // An address field of exactly 3 characters skips the city, state and zip check below.
             if (rfHotelSearchAddress.StrFieldValue.Length == 3)
-                isAddressSearch = true;
+                isAirportSearch = true;
 
             string strStateAbbr = string.Empty;
             if (rfHotelSearchState.IntFieldValue != -1)
@@ -677,9 +677,9 @@ namespace Travel.Forms {
             // Commas in the address, city and zip are turned into spaces so that the key always
             // splits into 5 parts.
             string searchKey = string.Format("{0}, {1}, {2}, {3}, {4}", rfHotelSearchAddress.StrFieldValue.Replace(",", " "), rfHotelSearchCity.StrFieldValue.Replace(",", " "), strStateAbbr, rfHotelSearchZip.StrFieldValue.Replace(",", " "), strCountryCode);
-            if (!isAddressSearch) {
+            if (!isAirportSearch) {
                 bool bError = false;
-                if (bCanSearchWithStateOnly) {
+                if (bStateRequired) {
                     if (rfHotelSearchZip.StrFieldValue.Equals(string.Empty) && (rfHotelSearchCity.StrFieldValue.Equals(string.Empty) || strStateAbbr.Equals(string.Empty)))
                         bError = true;
                 }
