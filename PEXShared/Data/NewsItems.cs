@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 namespace PEXShared.Data
 {
 	/// <summary>
-	/// A news category: its title and the resource names of its large and small images.
+	/// A news category: its title and id. The names of its images are not kept.
 	/// </summary>
 	public class CategoryItem
 	{

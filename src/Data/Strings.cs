@@ -100,10 +100,6 @@ namespace Travel.Data
       get { return Instance.GetString("S10"); }
     }
 
-    /// <summary>
-    /// The lower-case name is kept as it stands, because callers refer to the property by this
-    /// exact name.
-    /// </summary>
     public static string legFormat
     {
       get { return Instance.GetString("S11"); }

@@ -145,9 +145,9 @@ namespace Travel.Forms
 			this.menuEMailStory.Text = SharedStrings.EMailStory;
 			this.menuPageOne2.Text = SharedStrings.PageOne;
 
-			/* story viewer menu */
+			/* news menu */
 			this.menuItem30.Text = SharedStrings.Back;
-			/* Flight info menu */
+			/* Live assist menu */
 			this.menuItem33.Text = SharedStrings.Back;
 			this.menuItem34.Text = SharedStrings.Menu;
 			this.menuItem35.Text = SharedStrings.Call;
@@ -157,7 +157,7 @@ namespace Travel.Forms
 			this.menuItem40.Text = SharedStrings.Help;
 			this.menuItem41.Text = SharedStrings.AboutExpress;
 
-			/* Hotel info menu */
+			/* Live assist info menu */
 			this.menuItem42.Text = SharedStrings.Back;
 			this.menuItem43.Text = SharedStrings.Menu;
 			this.menuItem44.Text = SharedStrings.Call;

@@ -27,7 +27,7 @@ namespace Travel.Forms
 									StoryList, Story, PageOne, Extras}
 
 		/// <summary>
-		/// Parameterless callback type; nothing in this part of the class uses it.
+		/// Parameterless callback, for running a method on the form's thread through Invoke.
 		/// </summary>
 		private delegate void Task();
         protected static Logger logger = LogManager.getLogManager().getLogger("Travel");
@@ -300,8 +300,8 @@ namespace Travel.Forms
 			ProxyControl.Dispose();
 			ProxyControl = null;
 
-			// Errors are reported through the static ProxyServerBase.LastError, not through a
-			// return value. An empty string means success.
+			// The result of ProcessResponse is not read: only a message in the static
+			// ProxyServerBase.LastError is shown.
 			proxy.ProcessResponse();
 			if (ProxyServerBase.LastError != string.Empty) 
 			{

@@ -58,7 +58,7 @@ namespace Travel.Forms {
 
         #region Menu Clicks
         private void menuUpdate_Click(object sender, System.EventArgs e) {
-            // A request is already running while ProxyControl exists. Every menu handler bails out
+            // A request is already running while ProxyControl exists. This handler then bails out
             // so that two requests are never started.
             if (ProxyControl != null)
                 return;
@@ -438,8 +438,8 @@ namespace Travel.Forms {
                     SetViewType(ViewTypes.FlightAirport);
                     return;
                 }
-                // This pops the ENTRY pushed when the airport view opened, then rerun the original
-                // search with the chosen code.
+                // This pops the search view pushed when the airport view opened, then reruns the
+                // original search with the chosen code.
                 CallStack.Pop();
                 SetViewType(FlightAirportHandler.NextView);
                 if (FlightAirportHandler.NextView == ViewTypes.FlightStatusSearch)

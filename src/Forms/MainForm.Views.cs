@@ -61,7 +61,8 @@ namespace Travel.Forms
             switch (NewLocation)
             {
                 // NONE, PageOne and Extras leave everything hidden and set no menu or command bar.
-                // They are used just before the form closes, so nothing needs to be shown.
+                // NONE is the starting view and the other two are set just before the form
+                // closes, so nothing needs to be shown.
                 case ViewTypes.NONE:
                 case ViewTypes.PageOne:
                 case ViewTypes.Extras:
@@ -284,7 +285,6 @@ namespace Travel.Forms
                 case ViewTypes.StoryList:
                     this.SetMainMenu(this.mainMenuNews);
                     // Only this view clears the command bar explicitly before adding its buttons.
-                    // Here Update sits after PageOne, unlike the entry view.
                     this.CommandBar.Clear();
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.Back, CMDBAR_BACK));
                     this.CommandBar.AddItem(new TuxedoCommandBarItem(SharedStrings.PageOne, CMDBAR_PAGEONE));
@@ -296,8 +296,8 @@ namespace Travel.Forms
 
                 case ViewTypes.Story:
                     this.SetMainMenu(this.mainMenuStory);
-                    // The story view builds its own command bar, so this case adds no buttons and
-                    // does not touch toolbar visibility.
+                    // ManageStoryViewerMenu builds the story's command bar and sets whether it
+                    // shows.
                     this.ManageStoryViewerMenu();
                     base.ActiveControl = this.StoryViewer;
                     this.StoryViewer.Visible = true;

@@ -178,9 +178,7 @@ namespace TravelServer
 		/// <summary>
 		/// Departure hours [from, to) for a time-of-day word; null (no filter) for any other text.
 		/// </summary>
-		/// <summary>
-		/// The time of day as a word or as the client's own text for it (Travel.Data.Strings).
-		/// </summary>
+		/// <param name="word">The time of day as a word or as the client's own text for it (Travel.Data.Strings).</param>
 		private static int[] TimeOfDay(string word)
 		{
 			word = word.Trim();

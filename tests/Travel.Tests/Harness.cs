@@ -120,7 +120,7 @@ namespace Travel.Tests
 		}
 
 		/// <summary>
-		/// Closes the channel, moves its saved files to a new data folder and starts it again.
+		/// Closes the channel, copies its saved files to a new data folder and starts it again.
 		/// </summary>
 		public void Restart()
 		{
@@ -195,7 +195,7 @@ namespace Travel.Tests
 		}
 
 		/// <summary>
-		/// Waits until every dialog shown so far has been answered and count dialogs were seen.
+		/// Waits until count dialogs have been answered.
 		/// </summary>
 		public void WaitDialogs(int count)
 		{

@@ -17,8 +17,8 @@ namespace PEXShared.Controls.DataEntry
 		internal Rectangle Bounds;
 
 		/// <summary>
-		/// Where the value (or the text) starts, in pixels from the item's left edge; -1 uses the
-		/// control's label column.
+		/// Where the value (or the text) starts, in pixels from the item's left edge; -1 puts a
+		/// field's value at the control's label column and a static's text at the left edge.
 		/// </summary>
 		public int OverrideFieldStart
 		{
